@@ -270,7 +270,7 @@ public class FinishScript : MonoBehaviour
     public void SaveStats(float starsEarnedE)
     {
         // Ads are shown each time stats are saved, that is, on every finish.
-        chart_Ads.chart_AdsInstance.ShowAds();
+        AdMobFinal.admob_AdsInstance.showInterstitialAd();
         Debug.Log("Save Stats Function Called");
         // The level's y position names its save keys. The best time is stored under y as a string
         // and the best stars under y squared. For example, y = 5 gives keys "5" and "25".
