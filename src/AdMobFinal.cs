@@ -50,6 +50,12 @@ public class AdMobFinal : MonoBehaviour
 
     private void RequestInterstitialAds()
     {
+        // The closed ad is released before the next one replaces it.
+        if (this.interstitial != null)
+        {
+            this.interstitial.Destroy();
+        }
+
         // Initialize an InterstitialAd.
         this.interstitial = new InterstitialAd(adUnitId);
 

@@ -116,7 +116,8 @@ public class FinishScript : MonoBehaviour
 
     private void OnTriggerEnter(Collider other)
     {
-        if (other.gameObject.tag == "MotorcycleM")
+        // Only the first entry finishes, so a second bike collider does not pay or save again.
+        if (other.gameObject.tag == "MotorcycleM" && !finished)
         {
             // Stars are computed first because starsFunc and SaveStats, started from FinishFunc,
             // read starsEarned and the timer. The level's x position is the level number the star
@@ -290,7 +291,8 @@ public class FinishScript : MonoBehaviour
 
             // Stars only ever rise. extraStars is the gain over the stored best, so the world
             // totals grow by the improvement rather than by the full count. Example: a stored 1
-            // and now 3 add 2.
+            // and now 3 add 2; no gain adds 0.
+            extraStars = 0;
             if (PlayerPrefs.GetInt(isWorld) < starsEarnedE)
             {
                 extraStars = (int)starsEarnedE - PlayerPrefs.GetInt(isWorld);

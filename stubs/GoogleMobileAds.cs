@@ -1,5 +1,6 @@
 // Stand-in for the AdMob service, which is not rebuilt. LoadAd loads the interstitial at once;
-// Show counts it in shown, uses it up, and raises OnAdClosed as the player closes it.
+// Show counts it in shown, uses it up, and raises OnAdClosed as the player closes it. Destroy
+// releases it: it drops its handlers and reads as not loaded.
 using System;
 
 namespace GoogleMobileAds.Api
@@ -41,6 +42,12 @@ namespace GoogleMobileAds.Api
             shown++;
             loaded = false;
             OnAdClosed?.Invoke(this, EventArgs.Empty);
+        }
+
+        public void Destroy()
+        {
+            loaded = false;
+            OnAdClosed = null;
         }
     }
 }

@@ -43,7 +43,10 @@ public class GameTests : IDisposable
     [Fact]
     public void FinishingStopsTheBikeAndShowsTheLevelComplete()
     {
-        FinishScript finish = Play().finish;
+        // A second bike collider enters the line too; only the first one finishes.
+        LevelScene scene = Play();
+        scene.Finish();
+        FinishScript finish = scene.finish;
 
         AccordController bike = finish._inputManginstance.GetComponent<AccordController>();
         Assert.False(bike.enabled);
@@ -93,7 +96,8 @@ public class GameTests : IDisposable
         Play(lives: 2, seconds: 50f, backflips: 0);
         PlayerPrefs.Save();
         Engine.Reset();
-        Play(seconds: 70f);
+        // Saving the same 3 stars again adds nothing to the world total.
+        Play(seconds: 70f).finish.SaveStats(3);
 
         Assert.Equal(1, PlayerPrefs.GetInt("16"));
         Assert.Equal(50, PlayerPrefs.GetInt("13"));
