@@ -179,32 +179,32 @@ public class FinishScript : MonoBehaviour
             UnlockNextLevel(starsEarned);
         }
         SaveStats(starsEarned);
-        int lifeBonusScript = 0;
+        int lifeBonus = 0;
         if (_lmins.lives == 3f)
         {
-            lifeBonusScript = 1000;
+            lifeBonus = 1000;
         }
         else
         {
             if (_lmins.lives == 2f)
             {
-                lifeBonusScript = 700;
+                lifeBonus = 700;
             }
             else
             {
                 if (_lmins.lives == 1f)
                 {
-                    lifeBonusScript = 400;
+                    lifeBonus = 400;
                 }
             }
         }
 
         // Stars are worth 300 each, plus a life bonus of 1000, 700 or 400 for 3, 2 or 1 lives, and
         // 0 otherwise. Example: 3 stars and 2 lives give 900 + 700 = 1600.
-        cashBonuesEarned = starsEarned * 300 + lifeBonusScript;
+        cashBonuesEarned = starsEarned * 300 + lifeBonus;
         // Waits before filling the bonus panels so the level-complete animation can start first.
         yield return new WaitForSeconds(0.95f);
-        _lvCompBonus.tmb = lifeBonusScript;
+        _lvCompBonus.tmb = lifeBonus;
         _achM.tmb = starsEarned * 300;
         _totB.tmb = _lvCompBonus.tmb + _achM.tmb;
 
@@ -263,8 +263,7 @@ public class FinishScript : MonoBehaviour
             // a string, so z = 2 writes key "16" with value 1. The cast truncates a fractional z.
             var levelIndex = (int)_curLevel.transform.position.z;
             var nextLevel = levelIndex * levelIndex * levelIndex * levelIndex;
-            var nextLevelToString = nextLevel.ToString();
-            PlayerPrefs.SetInt(nextLevelToString, 1);
+            PlayerPrefs.SetInt(nextLevel.ToString(), 1);
             PlayerPrefs.Save();
         }
     }
@@ -277,26 +276,26 @@ public class FinishScript : MonoBehaviour
         // and the best stars under y squared. For example, y = 5 gives keys "5" and "25".
         var nameOfLevel = _curLevel.transform.position.y;
         Debug.Log(nameOfLevel);
-        var isLevel = nameOfLevel.ToString();
-        var isWorld = (nameOfLevel * nameOfLevel).ToString();
+        var bestTimeKey = nameOfLevel.ToString();
+        var bestStarsKey = (nameOfLevel * nameOfLevel).ToString();
 
-        if (PlayerPrefs.HasKey(isLevel))
+        if (PlayerPrefs.HasKey(bestTimeKey))
         {
             Debug.Log("Desert checking not first save");
             // Keeps the lowest time. The timer is truncated to int before it is stored.
-            if (PlayerPrefs.GetInt(isLevel) > _tmins.internalTimer)
+            if (PlayerPrefs.GetInt(bestTimeKey) > _tmins.internalTimer)
             {
-                PlayerPrefs.SetInt(isLevel, (int)_tmins.internalTimer);
+                PlayerPrefs.SetInt(bestTimeKey, (int)_tmins.internalTimer);
             }
 
             // Stars only ever rise. extraStars is the gain over the stored best, so the world
             // totals grow by the improvement rather than by the full count. Example: a stored 1
             // and now 3 add 2; no gain adds 0.
             extraStars = 0;
-            if (PlayerPrefs.GetInt(isWorld) < starsEarnedE)
+            if (PlayerPrefs.GetInt(bestStarsKey) < starsEarnedE)
             {
-                extraStars = (int)starsEarnedE - PlayerPrefs.GetInt(isWorld);
-                PlayerPrefs.SetInt(isWorld, (int)starsEarnedE);
+                extraStars = (int)starsEarnedE - PlayerPrefs.GetInt(bestStarsKey);
+                PlayerPrefs.SetInt(bestStarsKey, (int)starsEarnedE);
             }
 
             Debug.Log("Executed here");
@@ -307,8 +306,7 @@ public class FinishScript : MonoBehaviour
             {
                 if (PlayerPrefs.HasKey("wones"))
                 {
-                    int temp = PlayerPrefs.GetInt("wones") + extraStars;
-                    PlayerPrefs.SetInt("wones", temp);
+                    PlayerPrefs.SetInt("wones", PlayerPrefs.GetInt("wones") + extraStars);
                     PlayerPrefs.Save();
                 }
                 else
@@ -323,8 +321,7 @@ public class FinishScript : MonoBehaviour
                 if (PlayerPrefs.HasKey("wthrees"))
                 {
                     Debug.Log("Block One Already have key called");
-                    int temp = PlayerPrefs.GetInt("wthrees") + extraStars;
-                    PlayerPrefs.SetInt("wthrees", temp);
+                    PlayerPrefs.SetInt("wthrees", PlayerPrefs.GetInt("wthrees") + extraStars);
                     PlayerPrefs.Save();
                 }
                 else
@@ -340,21 +337,17 @@ public class FinishScript : MonoBehaviour
             // This is the first completion of the level, so the time and stars are stored as they
             // are and the whole star count is added to the world total. GetInt gives 0 for a
             // missing world key.
-            PlayerPrefs.SetInt(isLevel, (int)_tmins.internalTimer);
-            PlayerPrefs.SetInt(isWorld, (int)starsEarnedE);
-            int inner = 0;
+            PlayerPrefs.SetInt(bestTimeKey, (int)_tmins.internalTimer);
+            PlayerPrefs.SetInt(bestStarsKey, (int)starsEarnedE);
             if ((int)_curLevel.transform.rotation.eulerAngles.x == 1)
             {
-                inner = PlayerPrefs.GetInt("wones") + starsEarned;
-                PlayerPrefs.SetInt("wones", inner);
+                PlayerPrefs.SetInt("wones", PlayerPrefs.GetInt("wones") + starsEarned);
                 PlayerPrefs.Save();
             }
-            int inner3 = 0;
             if ((int)_curLevel.transform.rotation.eulerAngles.x == 3)
             {
                 Debug.Log("New level desert key called");
-                inner3 = PlayerPrefs.GetInt("wthrees") + starsEarned;
-                PlayerPrefs.SetInt("wthrees", inner3);
+                PlayerPrefs.SetInt("wthrees", PlayerPrefs.GetInt("wthrees") + starsEarned);
                 PlayerPrefs.Save();
             }
         }
