@@ -59,7 +59,7 @@ public class FinishScript : MonoBehaviour
         {
             for (int i = 0; i <= 2; i++)
             {
-                disablePannel[i] = CanvasReference.transform.GetChild(i).transform.gameObject;
+                disablePannel[i] = CanvasReference.transform.GetChild(i).gameObject;
             }
         }
 
@@ -244,9 +244,9 @@ public class FinishScript : MonoBehaviour
         // needs at least starsEarned children, each with its own first child as the star icon.
         for (int i = 0; i < starsEarned; i++)
         {
-            _lvComp.transform.GetChild(0).gameObject.transform.GetChild(0).gameObject.transform.GetChild(i).gameObject.transform.GetChild(0).transform.gameObject.SetActive(true);
-            GameObject temp = _lvComp.transform.GetChild(0).gameObject.transform.GetChild(0).gameObject.transform.GetChild(i).gameObject.transform.GetChild(0).transform.gameObject;
-            temp.GetComponent<Animator>().SetBool("starTrig", true);
+            GameObject starIcon = _lvComp.transform.GetChild(0).GetChild(0).GetChild(i).GetChild(0).gameObject;
+            starIcon.SetActive(true);
+            starIcon.GetComponent<Animator>().SetBool("starTrig", true);
             yield return new WaitForSeconds(0.45f);
         }
         // Achievements are checked last, after SaveStats and UnlockNextLevel have written the keys

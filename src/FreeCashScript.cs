@@ -20,7 +20,7 @@ public class FreeCashScript : MonoBehaviour {
         gameObject.GetComponent<Button>().onClick.AddListener(() => FreecasClick());
         // The Inspector value is always overwritten with the Animator on the second child, so this
         // object needs at least two children.
-        toastAnim = transform.GetChild(1).transform.gameObject.GetComponent<Animator>();
+        toastAnim = transform.GetChild(1).GetComponent<Animator>();
 
     }
 	
