@@ -2,10 +2,6 @@ using UnityEngine;
 
 public class NewGoogleAdMob : MonoBehaviour
 {
-    public NewGoogleAdMob()
-    {
-    }
-
     void Start()
     {
     }
